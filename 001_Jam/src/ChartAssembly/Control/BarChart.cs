@@ -5,12 +5,10 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
-using ChartAssembly.Class;
-using ChartAssembly.Interface;
-using ChartAssembly.Struct;
+using Jam.UI.Charting.Events;
 using Jam.Interop;
 
-namespace ChartAssembly.Control
+namespace Jam.UI.Charting
 {
   /// <summary>
   /// Bar chart exposed to COM hosts; shows bars upright, lying, or as a 100% stacked bar where each
@@ -54,7 +52,7 @@ namespace ChartAssembly.Control
     /// </summary>
     protected override int ZoomCompensation
     {
-      get { return (Orientation == JamBarChartOrientation.coStacked ? 0 : 20); }
+      get { return (Orientation == JamBarChartOrientation.Stacked ? 0 : 20); }
     }
 
     private const int cLabelHideThreshold = 5;
@@ -67,7 +65,7 @@ namespace ChartAssembly.Control
     public BarChart()
     {
       InitializeComponent();
-      Orientation = JamBarChartOrientation.coHorizontal;
+      Orientation = JamBarChartOrientation.Horizontal;
       JamChart.MouseMove += JamChart_MouseMove;
     }
 
@@ -145,19 +143,19 @@ namespace ChartAssembly.Control
         string drawingStyle;
         switch (value)
         {
-          case JamBarChartStyle.csNormal:
+          case JamBarChartStyle.Default:
             drawingStyle = "Default";
             break;
-          case JamBarChartStyle.csCylinder:
+          case JamBarChartStyle.Cylinder:
             drawingStyle = "Cylinder";
             break;
-          case JamBarChartStyle.csEmboss:
+          case JamBarChartStyle.Emboss:
             drawingStyle = "Emboss";
             break;
-          case JamBarChartStyle.csLightToDark:
+          case JamBarChartStyle.LightToDark:
             drawingStyle = "LightToDark";
             break;
-          case JamBarChartStyle.csWedge:
+          case JamBarChartStyle.Wedge:
             drawingStyle = "Wedge";
             break;
           default:
@@ -170,9 +168,9 @@ namespace ChartAssembly.Control
       }
     }
 
-    public override void setOption(JamChartOption pOption, bool pOn)
+    public override void SetOption(JamChartOption pOption, bool pOn)
     {
-      base.setOption(pOption, pOn);
+      base.SetOption(pOption, pOn);
       // Both option cases below read Points[0] of each series, so nothing is done while the chart
       // has no points.
       if (JamChart.Series.Count == 0 || JamChart.Series[0].Points.Count == 0)
@@ -183,15 +181,15 @@ namespace ChartAssembly.Control
         case JamChartOption.coUse3D:
           switch (Orientation)
           {
-            case JamBarChartOrientation.coVertical:
+            case JamBarChartOrientation.Vertical:
               JamChartArea.Area3DStyle.PointDepth = 25;
               JamChartArea.AxisY.LabelStyle.Angle = 30;
               break;
-            case JamBarChartOrientation.coHorizontal:
+            case JamBarChartOrientation.Horizontal:
               JamChartArea.Area3DStyle.PointDepth = 25;
               JamChartArea.AxisX.LabelStyle.Angle = 30;
               break;
-            case JamBarChartOrientation.coStacked:
+            case JamBarChartOrientation.Stacked:
               JamChartArea.Area3DStyle.PointDepth = 5;
               break;
           }
@@ -200,7 +198,7 @@ namespace ChartAssembly.Control
         // each later one gets its legend text shown or cleared. The count only grows for small
         // slices, because && short-circuits.
         case JamChartOption.coShowAllLabelsInStackedBar:
-          if (Orientation == JamBarChartOrientation.coStacked)
+          if (Orientation == JamBarChartOrientation.Stacked)
           {
             int count = 0;
             foreach (Series series in JamChart.Series)
@@ -245,20 +243,20 @@ namespace ChartAssembly.Control
       {
         switch (Orientation)
         {
-          case JamBarChartOrientation.coVertical:
+          case JamBarChartOrientation.Vertical:
             JamChart.Series[i].ChartType = SeriesChartType.Column;
             JamChartArea.AxisX.IsReversed = false;
             JamChartArea.AxisY.Enabled = PointsAvailable ? AxisEnabled.True : AxisEnabled.False;
             JamChartArea.AxisY2.Enabled = AxisEnabled.False;
             break;
-          case JamBarChartOrientation.coHorizontal:
+          case JamBarChartOrientation.Horizontal:
             JamChart.Series[i].ChartType = SeriesChartType.Bar;
             JamChartArea.AxisX.IsReversed = true;
             JamChartArea.AxisY.Enabled = AxisEnabled.False;
             JamChartArea.AxisY2.Enabled = PointsAvailable ? AxisEnabled.True : AxisEnabled.False;
-            refreshScroll();
+            RefreshScroll();
             break;
-          case JamBarChartOrientation.coStacked:
+          case JamBarChartOrientation.Stacked:
             JamChart.Series[i].ChartType = SeriesChartType.StackedBar100;
             JamChartArea.AxisX.IsReversed = true;
             JamChartArea.AxisY.Enabled = AxisEnabled.False;
@@ -270,9 +268,9 @@ namespace ChartAssembly.Control
             throw new ArgumentException("invalid arg");
         }
 
-        // Runs again in every branch. In horizontal mode refreshScroll has already run, so it runs
+        // Runs again in every branch. In horizontal mode RefreshScroll has already run, so it runs
         // twice.
-        refreshScroll();
+        RefreshScroll();
       }
     }
 
@@ -280,11 +278,11 @@ namespace ChartAssembly.Control
     {
       switch (or)
       {
-        case JamBarChartOrientation.coVertical:
+        case JamBarChartOrientation.Vertical:
           return SeriesChartType.Column;
-        case JamBarChartOrientation.coHorizontal:
+        case JamBarChartOrientation.Horizontal:
           return SeriesChartType.Bar;
-        case JamBarChartOrientation.coStacked:
+        case JamBarChartOrientation.Stacked:
           // Picking the stacked type also forces Zoom to 100.
           Zoom = 100;
           return SeriesChartType.StackedBar100;
@@ -298,16 +296,16 @@ namespace ChartAssembly.Control
     /// vertical bar. A bar is shown only when the longest series has more points than
     /// SegmentsPerInterval.
     /// </summary>
-    protected override void refreshScroll()
+    protected override void RefreshScroll()
     {
-      ScrollBar sb = ((Orientation != JamBarChartOrientation.coVertical) ? (ScrollBar) vScrollBar1 : hScrollBar1);
+      ScrollBar sb = ((Orientation != JamBarChartOrientation.Vertical) ? (ScrollBar) vScrollBar1 : hScrollBar1);
       if (sb == null)
         return;
 
       vScrollBar1.Visible = (PointsInLongestSeries > m_SegmentsPerInterval &&
-                             Orientation != JamBarChartOrientation.coVertical);
+                             Orientation != JamBarChartOrientation.Vertical);
       hScrollBar1.Visible = (PointsInLongestSeries > m_SegmentsPerInterval &&
-                             Orientation == JamBarChartOrientation.coVertical);
+                             Orientation == JamBarChartOrientation.Vertical);
 
       JamChartArea.AxisX.ScrollBar.Enabled = false;
 
@@ -315,10 +313,10 @@ namespace ChartAssembly.Control
       JamChartArea.AxisX2.Minimum = 0;
       // The X range holds one window of categories plus one slot of padding, e.g. min(10, 25)+1 =
       // 11. Stacked mode has a single category, so 0..2.
-      JamChartArea.AxisX.Maximum = (Orientation == JamBarChartOrientation.coStacked
+      JamChartArea.AxisX.Maximum = (Orientation == JamBarChartOrientation.Stacked
                                      ? 2
                                      : Math.Min(SegmentsPerInterval, PointsInLongestSeries) + 1);
-      JamChartArea.AxisX2.Maximum = (Orientation == JamBarChartOrientation.coStacked
+      JamChartArea.AxisX2.Maximum = (Orientation == JamBarChartOrientation.Stacked
                                       ? 2
                                       : Math.Min(SegmentsPerInterval, PointsInLongestSeries) + 1);
 
@@ -330,7 +328,7 @@ namespace ChartAssembly.Control
 
     protected override void JamChart_MouseWheel(object sender, MouseEventArgs e)
     {
-      ScrollBar sb = ((Orientation != JamBarChartOrientation.coVertical) ? (ScrollBar) vScrollBar1 : hScrollBar1);
+      ScrollBar sb = ((Orientation != JamBarChartOrientation.Vertical) ? (ScrollBar) vScrollBar1 : hScrollBar1);
 
       // A plain wheel (no modifier keys) moves one category per notch, clamped to the scroll
       // range; the base handler still runs for every wheel event.
@@ -361,7 +359,7 @@ namespace ChartAssembly.Control
     /// </summary>
     private void JamChart_MouseMove(object sender, MouseEventArgs e)
     {
-      if (Orientation == JamBarChartOrientation.coStacked)
+      if (Orientation == JamBarChartOrientation.Stacked)
       {
         JamMouseEvent mv = new JamMouseEvent();
         var loc = e.Location;
@@ -418,18 +416,18 @@ namespace ChartAssembly.Control
 
     private void DoScrollbarValueChanged()
     {
-      ScrollBar sb = ((Orientation != JamBarChartOrientation.coVertical) ? (ScrollBar) vScrollBar1 : hScrollBar1);
+      ScrollBar sb = ((Orientation != JamBarChartOrientation.Vertical) ? (ScrollBar) vScrollBar1 : hScrollBar1);
 
       // Each series redraws the window [Value, Value+SegmentsPerInterval) from its buffered
       // segments.
       Series.ForEach(ser => ser.DrawBufferedSegments(Math.Max(0, sb.Value), Math.Max(0, sb.Value) + SegmentsPerInterval, CaptionLevel.Long)); 
     }
 
-    public override void AddValueWithLabel(double pY, int pX, string pLabel, long pColor, string pValueText)
+    public override void AddValueWithLabel(double pY, double pX, string pLabel, long pColor, string pValueText)
     {
       // In stacked mode the label is used for both the point label and the legend text; pValueText
       // is ignored.
-      if (Orientation == JamBarChartOrientation.coStacked)
+      if (Orientation == JamBarChartOrientation.Stacked)
         StackedBufferList.Add(JamSeries.CreateDataPoint(pY, pX, pLabel,  pColor, pLabel));
       else
         DefaultSeries.AddValueWithLabel(pY, pX, pLabel, pColor, pValueText);
@@ -444,11 +442,11 @@ namespace ChartAssembly.Control
       Utils.MaskFpu();
 
       JamChart.Series.Clear();
-      if (Orientation == JamBarChartOrientation.coStacked)
+      if (Orientation == JamBarChartOrientation.Stacked)
       {
         // Sorting largest first makes the 50 kept slices the biggest ones; everything after them
         // is added up into "Others".
-        JamSeries.SortBufferedList(StackedBufferList, JamSortType.stSize, JamSortDirection.sdDescending);
+        JamSeries.SortBuffers(StackedBufferList, JamSortType.Size, JamSortDirection.Descending);
 
         int onlyFirst = Math.Min(50, StackedBufferList.Count);
         for (int i = 0; i < onlyFirst; i++)
@@ -469,7 +467,9 @@ namespace ChartAssembly.Control
         {
           // The Others point has X value -1.
           m_othersSlice = JamSeries.CreateDataPoint(tmp, -1, "Others", Convert.ToInt64("FFDDDDDD", 16), "Others");
-          AddSeries().AddDataPoint(m_othersSlice);
+          JamSeries others = AddSeries();
+          JamChart.Series.Add(others.Series);
+          others.AddDataPoint(m_othersSlice);
         }
       }
       else
@@ -490,13 +490,13 @@ namespace ChartAssembly.Control
         JamChartArea.AxisY2.Minimum = Math.Min(minY, 0.0);
         JamChartArea.AxisY.Maximum = Math.Max(maxY, 1.0);
         JamChartArea.AxisY2.Maximum = Math.Max(maxY, 1.0);
-        if (Orientation == JamBarChartOrientation.coVertical)
+        if (Orientation == JamBarChartOrientation.Vertical)
           JamChartArea.AxisX.Crossing = 0;
         JamChartArea.AxisY.Crossing = 0;
 
-        refreshScroll();
+        RefreshScroll();
         // The vertical bar's visibility is set here from the point count alone, whatever the
-        // orientation, after refreshScroll has already set it.
+        // orientation, after RefreshScroll has already set it.
         vScrollBar1.Visible = (PointsInLongestSeries > SegmentsPerInterval);
         // Draws the first window at the current scroll position.
         DoScrollbarValueChanged();

@@ -6,14 +6,12 @@ using System.Runtime.InteropServices;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
-using ChartAssembly.Class;
-using ChartAssembly.Struct;
-using ChartAssembly.Interface;
+using Jam.UI.Charting.Events;
 using Jam.Interop;
 using System.Drawing.Text;
 using System.Windows.Forms.DataVisualization.Charting;
 
-namespace ChartAssembly.Control
+namespace Jam.UI.Charting
 {
 	/// <summary>
 	/// Common base for some chart types.
@@ -59,7 +57,7 @@ namespace ChartAssembly.Control
 			InitializeComponent();
 			Reset();
 			InfoToolTip = new ToolTip();
-			setOption(JamChartOption.coShowLegend, true);
+			SetOption(JamChartOption.coShowLegend, true);
 			// Setting Zoom also calls Events.PropertyChanged, but Events is still null here, so no
 			// host is notified during construction.
 			Zoom = 80;
@@ -71,6 +69,7 @@ namespace ChartAssembly.Control
 		public IOthersSegmentProperties OthersSegment 
 		{ 
 			get { return DefaultSeries.OthersSegment; } 
+			set { SetOthersSegmentProperties(value); }
 		}
 
 		/// <summary>
@@ -94,7 +93,7 @@ namespace ChartAssembly.Control
 			JamChart.Series.Clear();
 			JamChart.Titles.Clear();
 			JamChartArea.AxisX.CustomLabels.Clear();
-			refreshScroll();
+			RefreshScroll();
 		}
 
 		public virtual JamSeries AddSeries()
@@ -115,7 +114,7 @@ namespace ChartAssembly.Control
 		/// </summary>
 		/// <param name="pBackColor">Main background color.</param>
 		/// <param name="pSecondaryBackColor">Secondary color of the background gradient; can be equal to pBackColor.</param>
-		public void setBackground(uint pBackColor, uint pSecondaryBackColor)
+		public void SetBackground(uint pBackColor, uint pSecondaryBackColor)
 		{
 			JamChart.BackColor = Color.FromArgb((int)pBackColor);
 			JamChart.BackSecondaryColor = Color.FromArgb((int)pSecondaryBackColor);
@@ -126,7 +125,7 @@ namespace ChartAssembly.Control
 		/// Sets a flag pointed by pOption.<br/>
 		/// The useful values are achieved when this method is called with pairs of (pOption, true) and (pOption, false).
 		/// </summary>
-		public virtual void setOption(JamChartOption pOption, bool pOn)
+		public virtual void SetOption(JamChartOption pOption, bool pOn)
 		{
 			switch (pOption)
 			{
@@ -195,7 +194,7 @@ namespace ChartAssembly.Control
 		/// The non chart graphics of the chart are constant. Like: title, axes, axe titles and legend.<br/>
 		/// Base class and the JamStackedColumn class override its initial setting.
 		/// </summary>
-		public int Zoom
+		public virtual int Zoom
 		{
 			get
 			{
@@ -208,20 +207,34 @@ namespace ChartAssembly.Control
 				if (value < cMinimalZoom)
 					return;
 
-				// The plot is centred: with Zoom 80 and compensation 25 the side is 55% and each
-				// offset is (100 - 55) / 2 = 22.5%.
 				m_percentageSize = value;
-				JamChartArea.InnerPlotPosition = new ElementPosition(
-					(100 - (m_percentageSize - ZoomCompensation)) / 2, 
-					(100 - (m_percentageSize - ZoomCompensation)) / 2, 
-					m_percentageSize - ZoomCompensation, 
-					m_percentageSize - ZoomCompensation
-				);
+				SetPlotPosition();
 				DoOnPropertyChanged();
 			}
 		}
 
-		private void DoOnPropertyChanged()
+		protected virtual void SetPlotPosition()
+		{
+			// The plot is centred: with Zoom 80 and compensation 25 the side is 55% and each
+			// offset is (100 - 55) / 2 = 22.5%.
+			JamChartArea.InnerPlotPosition = new ElementPosition(
+				(100 - (m_percentageSize - ZoomCompensation)) / 2, 
+				(100 - (m_percentageSize - ZoomCompensation)) / 2, 
+				m_percentageSize - ZoomCompensation, 
+				m_percentageSize - ZoomCompensation
+			);
+		}
+
+		/// <summary>
+		/// Plot size in percent of the control, as Zoom last set it.
+		/// </summary>
+		protected float PercentageSize
+		{
+			get { return m_percentageSize; }
+			set { m_percentageSize = value; }
+		}
+
+		protected void DoOnPropertyChanged()
 		{
 			if (Events != null)
 				Events.PropertyChanged();
@@ -392,7 +405,7 @@ namespace ChartAssembly.Control
 				Events.Hint(pEvent);
 		}
 
-		protected void JamChart_MouseMove(object sender, MouseEventArgs e)
+		protected virtual void JamChart_MouseMove(object sender, MouseEventArgs e)
 		{
 			Point point = PointToClient(MousePosition);
 			HitTestResult result = JamChart.HitTest(point.X, point.Y);
@@ -416,7 +429,7 @@ namespace ChartAssembly.Control
 				// The percentage is taken against the default series' buffer only; a zero total
 				// gives infinity or NaN.
 				double totalSum = DefaultSeries.BufferList.Sum(p => p.YValues[0]);
-				IJamHintEvent e1 = new JamHintEvent(dp.LegendText, dataIndex, dp.YValues[0], dp.YValues[0] / totalSum * 100.0);
+				IJamHintEvent e1 = new JamHintEvent(dp.LegendText, dataIndex, dp.XValue, dp.YValues[0], dp.YValues[0] / totalSum * 100.0);
 				DoOnJamHint(e1);
 				InfoToolTip.Show(e1.Text, this, point, 10000);
 			}
@@ -448,14 +461,23 @@ namespace ChartAssembly.Control
 		/// </summary>
 		protected void ser_OnAddValue(DataPoint dp)
 		{
-			refreshScroll();
+			RefreshScroll();
 		}
 
 		/// <summary>
 		/// Called after a new data point is added and when a resize occurs. <br/>
 		/// Place for adjusting the horizontal scrollbar. Actually implemented only in JamBarChart class.
 		/// </summary>
-		protected virtual void refreshScroll()
+		protected virtual void RefreshScroll()
+		{
+		}
+
+		/// <summary>
+		/// Horizontal scroll bar at the bottom of the control, hidden until a chart needs it.
+		/// </summary>
+		protected HScrollBar HScrollBar;
+
+		protected virtual void ScrollBar_ValueChanged(object sender, EventArgs e)
 		{
 		}
 
@@ -475,7 +497,7 @@ namespace ChartAssembly.Control
 			Point point = e.Location;
 			HitTestResult result = JamChart.HitTest(point.X, point.Y);
 			pEvent.DoubleClicked = e.Clicks == 2;
-			pEvent.MouseButton = e.Button == MouseButtons.Right ? JamMouseButton.mbRight : JamMouseButton.mbLeft;
+			pEvent.MouseButton = e.Button == MouseButtons.Right ? JamMouseButton.Right : JamMouseButton.Left;
 			pEvent.MouseX = point.X;
 			pEvent.MouseY = point.Y;
 			if (result.Object is DataPoint)
@@ -639,10 +661,10 @@ namespace ChartAssembly.Control
 			get { return JamChart.ChartAreas[0]; }
 		}
 
-		public IJamSeries AddAverageSeries(IJamSeries pSeries, String pTitle)
+		public IJamSeries AddAverageSeries(IJamSeries pSeries, String pTitle, string pLabelFormat)
 		{
 			var average = AddSeries();
-			average.XValueType = pSeries.XValueType;
+			average.XValueType = ((JamSeries)pSeries).XValueType;
 			average.SeriesTitle = pTitle;
 			var series = pSeries as JamSeries;
 			// n is forced to at least 1 so an empty buffer divides by 1; the loops then add no
@@ -682,24 +704,25 @@ namespace ChartAssembly.Control
 				var yi = slope * xi + y0;
 				// X values are OLE Automation dates; they are turned back into seconds since 1970
 				// in UTC, which AddValue expects for pX.
-				average.AddValue(yi, (int)DateTime.FromOADate(xi).ToUniversalTime().Subtract(new DateTime(1970, 1, 1)).TotalSeconds);
+				average.AddValueWithLabel(yi, (int)DateTime.FromOADate(xi).ToUniversalTime().Subtract(new DateTime(1970, 1, 1)).TotalSeconds, "", 0, pLabelFormat);
 			}
 
 			return average;
 		}
 
 		/// <summary>
-		/// Prints the chart after letting the user choose a printer.<br/>
+		/// Prints the chart on the default printer, or on the one the user chooses in the print dialog.<br/>
 		/// The strings of pList are printed at the top of the page, the chart below them.
 		/// </summary>
 		/// <param name="pTitle">Print title.</param>
 		/// <param name="pList">Strings that will be printed at the top of the page.</param>
-		public virtual void Print(String pTitle, IStringEnumerator pList)
+		/// <param name="pShowPrintDialog">Whether the print dialog is shown first.</param>
+		public virtual void Print(String pTitle, IStringEnumerator pList, bool pShowPrintDialog)
 		{
 			PrintDocument pd = new PrintDocument();
 			PrintDialog printDialog1 = new PrintDialog();
 
-			if (printDialog1.ShowDialog() == DialogResult.OK)
+			if (!pShowPrintDialog || printDialog1.ShowDialog() == DialogResult.OK)
 			{
 				pd.PrintPage += delegate(object sender, PrintPageEventArgs ev)
 				{
@@ -854,12 +877,12 @@ namespace ChartAssembly.Control
 		/// Different Labels (not empty) give different placement of the single value
 		/// </param>
 		/// <param name="pColor">The color single segment</param>
-		public void AddValue(double pY, int pX, string pLabel = "", long pColor = 0)
+		public void AddValue(double pY, double pX, string pLabel = "", long pColor = 0)
 		{
 			AddValueWithLabel(pY, pX, pLabel, pColor, "");
 		}
 
-		public virtual void AddValueWithLabel(double pY, int pX, string pLabel, long pColor, String pValueText)
+		public virtual void AddValueWithLabel(double pY, double pX, string pLabel, long pColor, String pValueText)
 		{
 			DefaultSeries.AddValueWithLabel(pY, pX, pLabel, pColor, pValueText);
 		}
@@ -879,6 +902,34 @@ namespace ChartAssembly.Control
 			Export(pPath, pFormat);
 			// Docking is set back to Fill after saving, so the control's own size is restored.
 			JamChart.Dock = DockStyle.Fill;
+		}
+
+		public void ExportWithResolution(string pPath, int pWidth, int pHeight)
+		{
+			ExportWithResolution(pPath, ImageFormatOfPath(pPath), pWidth, pHeight);
+		}
+
+		public void Export(string pPath)
+		{
+			Export(pPath, ImageFormatOfPath(pPath));
+		}
+
+		/// <summary>
+		/// The image format that the path's extension names; PNG for any other.
+		/// </summary>
+		private static JamChartImageFormat ImageFormatOfPath(string pPath)
+		{
+			switch (Path.GetExtension(pPath).ToLowerInvariant())
+			{
+				case ".bmp":
+					return JamChartImageFormat.Bmp;
+				case ".gif":
+					return JamChartImageFormat.Gif;
+				case ".jpg":
+				case ".jpeg":
+					return JamChartImageFormat.Jpeg;
+			}
+			return JamChartImageFormat.Png;
 		}
 
 		public void ExportToClipBoard()
@@ -924,6 +975,43 @@ namespace ChartAssembly.Control
 			return ChartImageFormat.Png;
 		}
 
+		/// <summary>
+		/// Sets the size of the chart's texts: titles, legends and axis labels.
+		/// </summary>
+		public void SetFontSize(float pEMSize)
+		{
+			foreach (Title title in JamChart.Titles)
+				title.Font = new Font(title.Font.FontFamily, pEMSize, title.Font.Style);
+			foreach (Legend legend in JamChart.Legends)
+				legend.Font = new Font(legend.Font.FontFamily, pEMSize, legend.Font.Style);
+			foreach (Axis axis in JamChartArea.Axes)
+				axis.LabelStyle.Font = new Font(axis.LabelStyle.Font.FontFamily, pEMSize, axis.LabelStyle.Font.Style);
+		}
+
+		public void DisposeControl()
+		{
+			Dispose();
+		}
+
+		public void SetSeriesOption(JamSeriesOption pOption, bool pValue)
+		{
+			foreach (var ser in Series)
+				ser.SetSeriesOption(pOption, pValue);
+		}
+
+		/// <summary>
+		/// Number of JamSeries in the chart.
+		/// </summary>
+		protected int Count
+		{
+			get { return Series.Count; }
+		}
+
+		protected JamSeries this[int pIndex]
+		{
+			get { return Series[pIndex]; }
+		}
+
 		public void SetSegmentColor(int pSegment, long pSliceColor)
 		{
 			DefaultSeries.SetSegmentColor(pSegment, pSliceColor);
@@ -963,6 +1051,7 @@ namespace ChartAssembly.Control
 			System.Windows.Forms.DataVisualization.Charting.Legend legend1 = new System.Windows.Forms.DataVisualization.Charting.Legend();
 			System.Windows.Forms.DataVisualization.Charting.Series series1 = new System.Windows.Forms.DataVisualization.Charting.Series();
 			this.JamChart = new System.Windows.Forms.DataVisualization.Charting.Chart();
+			this.HScrollBar = new System.Windows.Forms.HScrollBar();
 			((System.ComponentModel.ISupportInitialize)(this.JamChart)).BeginInit();
 			this.SuspendLayout();
 			// 
@@ -987,13 +1076,23 @@ namespace ChartAssembly.Control
 			this.JamChart.MouseDown += new System.Windows.Forms.MouseEventHandler(this.JamChart_MouseDown);
 			this.JamChart.MouseMove += new System.Windows.Forms.MouseEventHandler(this.JamChart_MouseMove);
 			this.JamChart.MouseWheel += new System.Windows.Forms.MouseEventHandler(this.JamChart_MouseWheel);
+			this.JamChart.MouseEnter += new System.EventHandler(this.JamChart_MouseEnter);
+			this.JamChart.MouseLeave += new System.EventHandler(this.JamChart_MouseLeave);
 			this.JamChart.Images.Add(new System.Windows.Forms.DataVisualization.Charting.NamedImage("transparent", Resource.transparent));
+			// 
+			// HScrollBar
+			// 
+			this.HScrollBar.Dock = System.Windows.Forms.DockStyle.Bottom;
+			this.HScrollBar.Name = "HScrollBar";
+			this.HScrollBar.Visible = false;
+			this.HScrollBar.ValueChanged += new System.EventHandler(this.ScrollBar_ValueChanged);
 			// 
 			// JamChartBase
 			// 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.Controls.Add(this.JamChart);
+			this.Controls.Add(this.HScrollBar);
 			this.Name = "JamChartBase";
 			this.Size = new System.Drawing.Size(1461, 707);
 			((System.ComponentModel.ISupportInitialize)(this.JamChart)).EndInit();

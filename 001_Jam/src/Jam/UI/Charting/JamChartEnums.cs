@@ -32,4 +32,28 @@ namespace Jam.UI.Charting
         Right, 
         Middle
     }
+
+    [ComVisible(true)]
+    [Guid("2D7E4A90-5B1C-4F38-A6D2-93C8E1F40B57")]
+    public enum JamChartOption
+    {
+        coUse3D,
+        coTransparentBackground,
+        coShowLegend,
+        coShowHorizontalLines,
+        coShowVerticalLines,
+        coSpacedLabelBorder,
+        coShowLabels,
+        coShowAllLabelsInStackedBar,
+        coShowPercentInStackedBar,
+        AngledLabels
+    }
+
+    [ComVisible(true)]
+    [Guid("8E3B61F2-0C4D-4A7E-B95A-1F6D2C83E4A9")]
+    public enum JamXValueType
+    {
+        vtNumber,
+        vtTime
+    }
 }

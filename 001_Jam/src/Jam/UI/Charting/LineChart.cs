@@ -11,9 +11,6 @@ using System.Globalization;
 using System.Windows.Forms.DataVisualization.Charting;
 
 using Jam.Interop;
-using Jam.Interop.Types;
-using Jam.Data.Types;
-using Jam.Data.Utils;
 using Jam.UI.Charting.Events;
 
 namespace Jam.UI.Charting
@@ -33,6 +30,7 @@ namespace Jam.UI.Charting
 
         private int fLineThickness = 1;
         private int fSegmentsPerInterval = 10;
+        private int fSegmentZoom;
         private double fEqualization;
         private bool fShowMarkers;
         private bool fShowZeroPoint;
@@ -143,6 +141,22 @@ namespace Jam.UI.Charting
             get => fSegmentsPerInterval;
             set => fSegmentsPerInterval = value;
         }
+        /// <summary>
+        /// Any value but 0 switches segment zooming on and zooms to it; 0 switches it off.
+        /// </summary>
+        public int SegmentZoom
+        {
+            get => fSegmentZoom;
+            set
+            {
+                fSegmentZoom = value;
+                if (SegmentZooming)
+                {
+                    Zoom = value;
+                }
+            }
+        }
+        private bool SegmentZooming => fSegmentZoom != 0;
         public bool ShowZeroPoint
         {
             get => fShowZeroPoint;

@@ -102,10 +102,10 @@ namespace Jam.UI.Charting
         /// <param name="pCaptionLevel"></param>
         public void SetCaptionLevel(CaptionLevel pCaptionLevel)
         {
-            // Levels other than Full and Short leave CollectedLabel as it was.
+            // Levels other than Long and Short leave CollectedLabel as it was.
             switch(pCaptionLevel)
             {
-                case CaptionLevel.Full: m_Series["CollectedLabel"] = m_Caption;
+                case CaptionLevel.Long: m_Series["CollectedLabel"] = m_Caption;
                     break;
                 case CaptionLevel.Short:
                     m_Series["CollectedLabel"] = m_CaptionShort;

@@ -149,6 +149,8 @@ namespace Jam.UI.Charting
             }
         }
 
+        protected override SeriesChartType ChartType => SeriesChartType.Doughnut;
+
         #region propertydef
         public int DetailLevel { get; set; }
         #endregion

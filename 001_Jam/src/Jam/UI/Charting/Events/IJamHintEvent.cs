@@ -18,5 +18,6 @@ namespace Jam.UI.Charting.Events
         double Percentual { get; }
         IJamSeries Series { get; }
         bool Outside { get; }
+        ISunburstItem Item { get; }
     }
 }

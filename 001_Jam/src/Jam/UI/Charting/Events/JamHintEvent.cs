@@ -72,6 +72,11 @@ namespace Jam.UI.Charting.Events
             set { mOutside = value; }
         }
 
+        /// <summary>
+        /// The sunburst item that the hint is about; null for the other charts.
+        /// </summary>
+        public ISunburstItem Item { get; private set; }
+
         #endregion
 
         #region Construction
@@ -100,6 +105,12 @@ namespace Jam.UI.Charting.Events
         {
             this.XValue = pXValue;
             this.Percentual = pPercentage;
+        }
+
+        public JamHintEvent(string pText, ISunburstItem pItem, double pYValue)
+            : this(pText, 0, pYValue)
+        {
+            this.Item = pItem;
         }
 
         /// <summary>

@@ -1,0 +1,11 @@
+using System.Windows.Forms;
+
+namespace Jam.Interop
+{
+    /// <summary>
+    /// Base of the user controls that COM hosts embed.
+    /// </summary>
+    public class COMUserControlBase : UserControl
+    {
+    }
+}

@@ -1,0 +1,79 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using System.Windows.Forms.DataVisualization.Charting;
+using Xunit;
+
+namespace Jam.UI.Charting.Tests
+{
+    public class SunburstChartTests
+    {
+        /// <summary>
+        /// A host's tree item.
+        /// </summary>
+        private class Node : ISunburstItem
+        {
+            private readonly List<ISunburstItem> fChildren;
+
+            public Node(string pCaption, double pValue, params Node[] pChildren)
+            {
+                Caption = pCaption;
+                Value = pValue;
+                fChildren = pChildren.ToList<ISunburstItem>();
+            }
+
+            public bool HasChildren => fChildren.Count > 0;
+            public double Value { get; }
+            public string Caption { get; }
+            public IntPtr Item => IntPtr.Zero;
+            public long Color => 0;
+            public ISunburstEnumerator GetEnumerator() => new Enumerator(fChildren);
+        }
+
+        private class Enumerator : ISunburstEnumerator
+        {
+            private readonly List<ISunburstItem> fItems;
+            private int fIndex = -1;
+
+            public Enumerator(List<ISunburstItem> pItems) { fItems = pItems; }
+
+            public bool MoveNext() => ++fIndex < fItems.Count;
+            public ISunburstItem Current => fItems[fIndex];
+            object IEnumerator.Current => Current;
+            public void Reset() { fIndex = -1; }
+            public ISunburstEnumerator GetEnumerator() => this;
+            public void Dispose() { }
+        }
+
+        [Fact]
+        public void UpdateChartDrawsOneRingPerLevelAndHoverSendsTheItem()
+        {
+            var lLeaf = new Node("a1", 60);
+            var lFolder = new Node("a", 60, lLeaf);
+            var lFile = new Node("b", 40);
+            var lSink = new EventSink { OnHint = e => e.Text = ((Node)e.Item).Caption + " hovered" };
+            var lChart = ChartHost.Show(new SunburstChart(), lSink);
+            lChart.DetailLevel = 4;
+
+            lChart.UpdateChart(new Node("root", 100, lFolder, lFile));
+
+            var lSeries = ChartHost.Inner(lChart).Series;
+            Assert.Equal(new[] { 1, 2, 2, 2, 0 }, lSeries.Take(5).Select(e => e.Points.Count));
+            Assert.Equal(SeriesChartType.Doughnut, lSeries[1].ChartType);
+            // b is a leaf on ring 1: rings 2 and 3 hold one transparent point for it.
+            Assert.Equal(Color.Transparent, lSeries[2].Points[1].Color);
+            Assert.Same(lSeries[2].Points[1], lSeries[3].Points[1]);
+
+            var lInner = ChartHost.Inner(lChart);
+            var lOnFolder = ChartHost.Find(lChart, lInner.Height / 2, e => e.Series == lSeries[1], lInner.Width / 2);
+            ChartHost.Hover(lChart, lOnFolder);
+
+            Assert.Same(lFolder, lSink.Hints.Single().Item);
+            Assert.Equal(60, lSink.Hints[0].YValue);
+            Assert.Equal("a hovered", lChart.Controls.OfType<Label>().Single().Text);
+        }
+    }
+}
