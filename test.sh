@@ -7,4 +7,4 @@ for project in 001_Jam/example/Example.csproj tests/*/*.Tests.csproj; do
 done
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 MONO_IOMAP=all xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
-  tests/*/bin/Release/net48/*.Tests.dll -noshadow -parallel none
+  tests/*/bin/Release/net48/*.Tests.dll -noshadow

@@ -8,6 +8,8 @@ using System.Windows.Forms.DataVisualization.Charting;
 using Jam.UI.Charting;
 using Jam.UI.Charting.Events;
 
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Jam.UI.Charting.Tests
 {
     /// <summary>
