@@ -281,6 +281,9 @@ namespace Jam.UI.Charting
             this.AutoScaleMode = AutoScaleMode.Font;
             this.Controls.Add(this.InformationLabel);
             this.Controls.Add(this.JamChart);
+            // Adding the chart again sends it behind the label on Windows only; this keeps the
+            // label in front everywhere.
+            this.InformationLabel.BringToFront();
             this.Name = "SunburstChart";
             this.Size = new Size(783, 619);
             this.Load += new EventHandler(this.SunburstChart_Load);
