@@ -252,9 +252,8 @@ namespace System.Windows.Forms.DataVisualization.Charting
             foreach (var lTitle in Titles.Where(e => !string.IsNullOrEmpty(e.Text)))
             {
                 float lHeight = lTitle.Font.GetHeight(pGraphics) + 4;
-                using (var lBrush = new SolidBrush(lTitle.ForeColor))
                 using (var lFormat = new StringFormat { Alignment = StringAlignment.Center })
-                    pGraphics.DrawString(lTitle.Text, lTitle.Font, lBrush, new RectangleF(lFree.X, lFree.Y + 2, lFree.Width, lHeight), lFormat);
+                    pGraphics.DrawString(lTitle.Text, lTitle.Font, Brushes.Black, new RectangleF(lFree.X, lFree.Y + 2, lFree.Width, lHeight), lFormat);
                 lFree = new RectangleF(lFree.X, lFree.Y + lHeight, lFree.Width, Math.Max(0, lFree.Height - lHeight));
             }
             lFree = DrawLegend(pGraphics, lFree);

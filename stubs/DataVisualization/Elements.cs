@@ -54,8 +54,6 @@ namespace System.Windows.Forms.DataVisualization.Charting
     /// </summary>
     public class ElementPosition
     {
-        private float fX, fY, fWidth, fHeight;
-
         public ElementPosition()
         {
             Auto = true;
@@ -63,22 +61,22 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
         public ElementPosition(float pX, float pY, float pWidth, float pHeight)
         {
-            fX = pX;
-            fY = pY;
-            fWidth = pWidth;
-            fHeight = pHeight;
+            X = pX;
+            Y = pY;
+            Width = pWidth;
+            Height = pHeight;
         }
 
         public bool Auto { get; set; }
-        public float X { get { return fX; } set { fX = value; Auto = false; } }
-        public float Y { get { return fY; } set { fY = value; Auto = false; } }
-        public float Width { get { return fWidth; } set { fWidth = value; Auto = false; } }
-        public float Height { get { return fHeight; } set { fHeight = value; Auto = false; } }
+        public float X { get; private set; }
+        public float Y { get; private set; }
+        public float Width { get; private set; }
+        public float Height { get; private set; }
 
         internal RectangleF Within(RectangleF pWhole)
         {
-            return Auto ? pWhole : new RectangleF(pWhole.X + pWhole.Width * fX / 100, pWhole.Y + pWhole.Height * fY / 100,
-                pWhole.Width * fWidth / 100, pWhole.Height * fHeight / 100);
+            return Auto ? pWhole : new RectangleF(pWhole.X + pWhole.Width * X / 100, pWhole.Y + pWhole.Height * Y / 100,
+                pWhole.Width * Width / 100, pWhole.Height * Height / 100);
         }
     }
 
@@ -125,7 +123,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
     /// <summary>
     /// Minimum, Maximum and Crossing are NaN while they are automatic.
     /// </summary>
-    public class Axis : ChartNamedElement
+    public class Axis
     {
         public Axis()
         {
@@ -185,7 +183,6 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
     public class CustomLabel : ChartNamedElement
     {
-        public string Text { get; set; }
     }
 
     /// <summary>
@@ -226,13 +223,11 @@ namespace System.Windows.Forms.DataVisualization.Charting
         {
             Text = pText;
             Font = new Font("Microsoft Sans Serif", 8F);
-            ForeColor = Color.Black;
             Position = new ElementPosition();
         }
 
         public string Text { get; set; }
         public Font Font { get; set; }
-        public Color ForeColor { get; set; }
         public ElementPosition Position { get; set; }
     }
 

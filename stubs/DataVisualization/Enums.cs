@@ -7,7 +7,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
     public enum ChartImageFormat { Png, Bmp, Jpeg, Gif }
 
-    public enum ChartValueType { Auto, Double, DateTime }
+    public enum ChartValueType { Auto, DateTime }
 
     public enum MarkerStyle { None, Circle }
 
