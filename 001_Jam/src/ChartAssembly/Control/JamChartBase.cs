@@ -49,7 +49,7 @@ namespace Jam.UI.Charting
 
 		/// <summary>
 		/// Construction order matters: InitializeComponent creates JamChart and its first chart
-		/// area, which Reset, setOption and Zoom all dereference.
+		/// area, which Reset, SetOption and Zoom all dereference.
 		/// </summary>
 		public JamChartBase()
 		{
@@ -466,7 +466,7 @@ namespace Jam.UI.Charting
 
 		/// <summary>
 		/// Called after a new data point is added and when a resize occurs. <br/>
-		/// Place for adjusting the horizontal scrollbar. Actually implemented only in JamBarChart class.
+		/// Place for adjusting the scrollbars; BarChart and LineChart implement it.
 		/// </summary>
 		protected virtual void RefreshScroll()
 		{
