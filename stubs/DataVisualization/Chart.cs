@@ -125,9 +125,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public HitTestResult HitTest(int pX, int pY)
         {
             var lHits = new List<Hit>();
-            using (var lBitmap = new Bitmap(Math.Max(1, Width), Math.Max(1, Height)))
-            using (var lGraphics = Graphics.FromImage(lBitmap))
-                Draw(lGraphics, new Rectangle(0, 0, lBitmap.Width, lBitmap.Height), lHits);
+            Render(lHits).Dispose();
             var lHit = lHits.LastOrDefault(e => e.Path.IsVisible(pX, pY));
             lHits.ForEach(e => e.Path.Dispose());
             if (lHit == null)
@@ -166,11 +164,14 @@ namespace System.Windows.Forms.DataVisualization.Charting
             base.Dispose(disposing);
         }
 
-        private Bitmap Render()
+        /// <summary>
+        /// Draws the chart at the control's size into a new bitmap.
+        /// </summary>
+        private Bitmap Render(List<Hit> pHits = null)
         {
             var lBitmap = new Bitmap(Math.Max(1, Width), Math.Max(1, Height));
             using (var lGraphics = Graphics.FromImage(lBitmap))
-                Draw(lGraphics, new Rectangle(0, 0, lBitmap.Width, lBitmap.Height), null);
+                Draw(lGraphics, new Rectangle(0, 0, lBitmap.Width, lBitmap.Height), pHits);
             return lBitmap;
         }
 
@@ -191,6 +192,11 @@ namespace System.Windows.Forms.DataVisualization.Charting
         private static bool IsPie(Series pSeries)
         {
             return pSeries.ChartType == SeriesChartType.Pie || pSeries.ChartType == SeriesChartType.Doughnut;
+        }
+
+        private static bool IsLine(Series pSeries)
+        {
+            return pSeries.ChartType == SeriesChartType.Line || pSeries.ChartType == SeriesChartType.Spline;
         }
 
         private static bool IsBar(Series pSeries)
@@ -333,10 +339,10 @@ namespace System.Windows.Forms.DataVisualization.Charting
                     lXValues.Add(XOf(lSeries, lPoint));
                     lYValues.Add(lSeries.Points[lPoint].YValues[0]);
                 }
-                if (lSeries.ChartType != SeriesChartType.Line && lSeries.ChartType != SeriesChartType.Spline)
+                if (!IsLine(lSeries))
                     lYValues.Add(0);
             }
-            bool lBars = lOnAxes.Any(e => e.ChartType != SeriesChartType.Line && e.ChartType != SeriesChartType.Spline);
+            bool lBars = lOnAxes.Any(e => !IsLine(e));
             Range(pArea.AxisX, lXValues, lBars ? 1 : 0, out double lXMin, out double lXMax);
             Range(pArea.AxisY, lYValues, 0, out double lYMin, out double lYMax);
             var lStacked = lOnAxes.Where(e => e.ChartType == SeriesChartType.StackedBar100).ToList();
@@ -375,7 +381,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
                         lY = lTotal == 0 ? 0 : 100 * (lBefore + lY) / lTotal;
                     }
                     GraphicsPath lPath = new GraphicsPath();
-                    if (lSeries.ChartType == SeriesChartType.Line || lSeries.ChartType == SeriesChartType.Spline)
+                    if (IsLine(lSeries))
                     {
                         var lPlace = new PointF(lPixelX(lX), lPixelY(lY));
                         lLinePoints.Add(lPlace);
