@@ -75,5 +75,21 @@ namespace Jam.UI.Charting.Tests
             Assert.Equal(60, lSink.Hints[0].YValue);
             Assert.Equal("a hovered", lChart.Controls.OfType<Label>().Single().Text);
         }
+
+        [Fact]
+        public void SecondUpdateChartPlacesTheRingsAsTheFirst()
+        {
+            var lRoot = new Node("root", 100, new Node("alpha", 40, new Node("a1", 30), new Node("a2", 10)), new Node("beta", 60));
+            var lChart = ChartHost.Show(new SunburstChart());
+            Func<RectangleF[]> lAreas = () => ChartHost.Inner(lChart).ChartAreas
+                .Select(e => new RectangleF(e.Position.X, e.Position.Y, e.Position.Width, e.Position.Height)).ToArray();
+
+            lChart.UpdateChart(lRoot);
+            var lFirst = lAreas();
+            lChart.UpdateChart(lRoot);
+
+            Assert.Equal(11, lFirst.Length);
+            Assert.Equal(lFirst, lAreas());
+        }
     }
 }

@@ -1050,7 +1050,7 @@ namespace Jam.UI.Charting
 			System.Windows.Forms.DataVisualization.Charting.ChartArea chartArea1 = new System.Windows.Forms.DataVisualization.Charting.ChartArea();
 			System.Windows.Forms.DataVisualization.Charting.Legend legend1 = new System.Windows.Forms.DataVisualization.Charting.Legend();
 			System.Windows.Forms.DataVisualization.Charting.Series series1 = new System.Windows.Forms.DataVisualization.Charting.Series();
-			this.JamChart = new System.Windows.Forms.DataVisualization.Charting.Chart();
+			this.JamChart = new JamCustomChart();
 			this.HScrollBar = new System.Windows.Forms.HScrollBar();
 			((System.ComponentModel.ISupportInitialize)(this.JamChart)).BeginInit();
 			this.SuspendLayout();

@@ -67,6 +67,13 @@ namespace Jam.UI.Charting
         {
             Reset();
 
+            // Reset keeps the chart areas; drop the rings' areas of an earlier update so each ring
+            // is sized from the same count.
+            while (JamChart.ChartAreas.Count > 1)
+            {
+                JamChart.ChartAreas.RemoveAt(JamChart.ChartAreas.Count - 1);
+            }
+
             // One doughnut series per depth. Recurse indexes Series by level, so this count must
             // cover every level below DetailLevel.
             for (int index = 0; index < 10; index++)
