@@ -115,8 +115,10 @@ namespace Jam.UI.Charting.Tests
 
             lChart.Zoom = 90;
             lChart.Zoom = 20;
+            lChart.Zoom = 125;
             Assert.Equal(1, lSink.PropertyChanges);
             Assert.Equal(90, lChart.Zoom);
+            Assert.Equal(70, ChartHost.Inner(lChart).ChartAreas[0].InnerPlotPosition.Width);
         }
 
         [Fact]

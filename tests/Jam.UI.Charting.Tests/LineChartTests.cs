@@ -51,6 +51,8 @@ namespace Jam.UI.Charting.Tests
             lChart.ShowZeroPoint = true;
             Assert.Equal(0, lAxisY.Minimum);
             Assert.Equal(105, lAxisY.Maximum, 6);
+            lChart.PaintLine(false, -100, "floor", 0xFF0000);
+            Assert.Equal(-105, lAxisY.Minimum, 6);
 
             lChart.ShowMarkers = true;
             lChart.LineThickness = 2;
@@ -62,6 +64,17 @@ namespace Jam.UI.Charting.Tests
                 Assert.Equal(8, e.MarkerSize);
                 Assert.Equal("0.5", e["LineTension"]);
             });
+
+            // Negative values only: the padding stays above the highest, and the zero point is the top.
+            var lNegative = ChartHost.Show(new LineChart());
+            lNegative.AddValue(-30, Start, "", 0);
+            lNegative.AddValue(-10, Start + 3600, "", 0);
+            lNegative.EndEdit();
+            lAxisY = ChartHost.Inner(lNegative).ChartAreas[0].AxisY;
+            Assert.Equal(-9.5, lAxisY.Maximum, 6);
+            lNegative.ShowZeroPoint = true;
+            Assert.Equal(-31.5, lAxisY.Minimum, 6);
+            Assert.Equal(0, lAxisY.Maximum, 6);
         }
 
         [Fact]

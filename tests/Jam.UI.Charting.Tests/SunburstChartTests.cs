@@ -74,6 +74,25 @@ namespace Jam.UI.Charting.Tests
             Assert.Same(lFolder, lSink.Hints.Single().Item);
             Assert.Equal(60, lSink.Hints[0].YValue);
             Assert.Equal("a hovered", lChart.Controls.OfType<Label>().Single().Text);
+
+            // Moving on to b takes the red border from a; leaving and coming back to b shows b again.
+            var lOnFile = ChartHost.Find(lChart, lInner.Height / 2, e => e.Series == lSeries[1] && e.PointIndex == 1);
+            ChartHost.Hover(lChart, lOnFile);
+            Assert.Equal(Color.Red, lSeries[1].Points[1].BorderColor);
+            Assert.NotEqual(Color.Red, lSeries[1].Points[0].BorderColor);
+            ChartHost.Hover(lChart, new Point(2, 2));
+            Assert.Equal("", lChart.Controls.OfType<Label>().Single().Text);
+            ChartHost.Hover(lChart, lOnFile);
+            Assert.Equal(new[] { "a", "b", "b" }, lSink.Hints.Select(e => ((Node)e.Item).Caption));
+            Assert.Equal("b hovered", lChart.Controls.OfType<Label>().Single().Text);
+
+            // A client's detail level above the ten rings draws the first ten levels.
+            var lDeep = new Node("level 12", 1);
+            for (int lLevel = 11; lLevel > 0; lLevel--)
+                lDeep = new Node("level " + lLevel, 1, lDeep);
+            lChart.DetailLevel = 12;
+            lChart.UpdateChart(lDeep);
+            Assert.All(ChartHost.Inner(lChart).Series, e => Assert.Single(e.Points));
         }
 
         [Fact]

@@ -60,7 +60,7 @@ namespace Jam.UI.Charting
     private int m_SegmentsPerInterval = 10;
     private JamBarChartOrientation m_orientation;
     private JamBarChartStyle m_style;
-    private int m_SelectedSeries = -1;
+    private int m_SelectedSeries = int.MinValue;
 
     public BarChart()
     {
@@ -183,11 +183,11 @@ namespace Jam.UI.Charting
           {
             case JamBarChartOrientation.Vertical:
               JamChartArea.Area3DStyle.PointDepth = 25;
-              JamChartArea.AxisY.LabelStyle.Angle = 30;
+              JamChartArea.AxisY.LabelStyle.Angle = pOn ? 30 : 0;
               break;
             case JamBarChartOrientation.Horizontal:
               JamChartArea.Area3DStyle.PointDepth = 25;
-              JamChartArea.AxisX.LabelStyle.Angle = 30;
+              JamChartArea.AxisX.LabelStyle.Angle = pOn ? 30 : 0;
               break;
             case JamBarChartOrientation.Stacked:
               JamChartArea.Area3DStyle.PointDepth = 5;
@@ -246,12 +246,14 @@ namespace Jam.UI.Charting
           case JamBarChartOrientation.Vertical:
             JamChart.Series[i].ChartType = SeriesChartType.Column;
             JamChartArea.AxisX.IsReversed = false;
+            JamChartArea.AxisX.Enabled = AxisEnabled.Auto;
             JamChartArea.AxisY.Enabled = PointsAvailable ? AxisEnabled.True : AxisEnabled.False;
             JamChartArea.AxisY2.Enabled = AxisEnabled.False;
             break;
           case JamBarChartOrientation.Horizontal:
             JamChart.Series[i].ChartType = SeriesChartType.Bar;
             JamChartArea.AxisX.IsReversed = true;
+            JamChartArea.AxisX.Enabled = AxisEnabled.Auto;
             JamChartArea.AxisY.Enabled = AxisEnabled.False;
             JamChartArea.AxisY2.Enabled = PointsAvailable ? AxisEnabled.True : AxisEnabled.False;
             RefreshScroll();
@@ -398,7 +400,8 @@ namespace Jam.UI.Charting
         }
         else
         {
-          m_SelectedSeries = -1;
+          // Not -1, which is the Others slice's X value.
+          m_SelectedSeries = int.MinValue;
           InfoToolTip.Hide(this);
           mv.Outside = true;
         }
@@ -495,9 +498,8 @@ namespace Jam.UI.Charting
         JamChartArea.AxisY.Crossing = 0;
 
         RefreshScroll();
-        // The vertical bar's visibility is set here from the point count alone, whatever the
-        // orientation, after RefreshScroll has already set it.
-        vScrollBar1.Visible = (PointsInLongestSeries > SegmentsPerInterval);
+        // The vertical bar's visibility is set here again, as RefreshScroll has already set it.
+        vScrollBar1.Visible = (PointsInLongestSeries > SegmentsPerInterval && Orientation != JamBarChartOrientation.Vertical);
         // Draws the first window at the current scroll position.
         DoScrollbarValueChanged();
       }

@@ -56,7 +56,8 @@ namespace Jam.UI.Charting
 			Utils.MaskFpu(0x8001Fu);
 			InitializeComponent();
 			Reset();
-			InfoToolTip = new ToolTip();
+			components = new System.ComponentModel.Container();
+			InfoToolTip = new ToolTip(components);
 			SetOption(JamChartOption.coShowLegend, true);
 			// Setting Zoom also calls Events.PropertyChanged, but Events is still null here, so no
 			// host is notified during construction.
@@ -202,9 +203,10 @@ namespace Jam.UI.Charting
 			}
 			set
 			{
-				// Values below 35 are ignored silently and the previous zoom stays. There is no
-				// upper check, so 125 with compensation 25 gives a 100% plot at offset 0.
-				if (value < cMinimalZoom)
+				// Values below 35, or above 100 plus the compensation (a plot wider than the chart),
+				// are ignored silently and the previous zoom stays: 125 with compensation 25 gives
+				// a 100% plot at offset 0.
+				if (value < cMinimalZoom || value - ZoomCompensation > 100)
 					return;
 
 				m_percentageSize = value;
@@ -771,6 +773,12 @@ namespace Jam.UI.Charting
 					}
 					Rectangle rekt = new Rectangle(marg, y, kwidth, kheight);
 					JamChart.Printing.PrintPaint(ev.Graphics, rekt);
+					paymeTitle.Dispose();
+					paymeText.Dispose();
+					paymeStand.Dispose();
+					paymeSource.Dispose();
+					drawFormatCenter.Dispose();
+					drawFormatNear.Dispose();
 				};
 				pd.PrinterSettings = printDialog1.PrinterSettings;
 				pd.Print();

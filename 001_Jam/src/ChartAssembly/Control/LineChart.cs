@@ -131,10 +131,11 @@ namespace ChartAssembly.Control
       // Reference lines are included so they always fall inside the value range.
       double minValue = JamChartArea.AxisY.StripLines.Count == 0 ? LowestValueInChart : Math.Min(LowestValueInChart, JamChartArea.AxisY.StripLines.Min(sl => sl.IntervalOffset));
       // Five percent of padding away from zero below the lowest value: 100 becomes 95, and -100
-      // becomes -105.
-      JamChartArea.AxisY.Minimum = ShowZeroPoint ? 0 : RaiseValueByPercent(minValue, minValue < 0 ? 5 : -5);
+      // becomes -105. The zero point takes 0 for a lowest value above it, or for a highest value
+      // below it.
+      JamChartArea.AxisY.Minimum = RaiseValueByPercent(ShowZeroPoint ? Math.Min(0, minValue) : minValue, minValue < 0 ? 5 : -5);
       double maxValue = JamChartArea.AxisY.StripLines.Count == 0 ? HighestValueInChart : Math.Max(HighestValueInChart, JamChartArea.AxisY.StripLines.Max(sl => sl.IntervalOffset));
-      JamChartArea.AxisY.Maximum = RaiseValueByPercent(maxValue, 5);
+      JamChartArea.AxisY.Maximum = RaiseValueByPercent(ShowZeroPoint ? Math.Max(0, maxValue) : maxValue, maxValue < 0 ? -5 : 5);
       // A flat series would give an empty range, so the maximum is raised by 1.
       if (JamChartArea.AxisY.Minimum >= JamChartArea.AxisY.Maximum)
         JamChartArea.AxisY.Maximum += 1;
@@ -147,7 +148,7 @@ namespace ChartAssembly.Control
       switch (pOption)
       {
         case JamChartOption.coUse3D:
-          JamChartArea.AxisY.LabelStyle.Angle = 30;
+          JamChartArea.AxisY.LabelStyle.Angle = pOn ? 30 : 0;
           break;
       }
     }

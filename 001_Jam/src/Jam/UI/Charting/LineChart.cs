@@ -198,11 +198,12 @@ namespace Jam.UI.Charting
             // Horizontal reference lines are included so they always stay inside the Y range.
             double lLowest = JamChartArea.AxisY.StripLines.Count > 0 ? Math.Min(LowestValueInChart, JamChartArea.AxisY.StripLines.Min(e => e.IntervalOffset)) : LowestValueInChart;
             // The padding sign moves the bound away from the data. Example: lowest 200 gives 190,
-            // lowest -200 gives -210.
-            JamChartArea.AxisY.Minimum = ShowZeroPoint ? 0 : ExpectedZoom(lLowest, lLowest < 0 ? 5 : -5);
+            // lowest -200 gives -210. The zero point takes 0 for a lowest value above it, or for a
+            // highest value below it.
+            JamChartArea.AxisY.Minimum = ExpectedZoom(ShowZeroPoint ? Math.Min(0, lLowest) : lLowest, lLowest < 0 ? 5 : -5);
 
             double lHighest = JamChartArea.AxisY.StripLines.Count > 0 ? Math.Max(HighestValueInChart, JamChartArea.AxisY.StripLines.Max(e => e.IntervalOffset)) : HighestValueInChart;
-            JamChartArea.AxisY.Maximum = ExpectedZoom(lHighest, lHighest < 0 ? -5 : 5);
+            JamChartArea.AxisY.Maximum = ExpectedZoom(ShowZeroPoint ? Math.Max(0, lHighest) : lHighest, lHighest < 0 ? -5 : 5);
             // Equal bounds, as when all values are 0 and zero is shown, would give an empty axis,
             // so the range is widened by 1.
             if (JamChartArea.AxisY.Minimum >= JamChartArea.AxisY.Maximum)
@@ -228,7 +229,7 @@ namespace Jam.UI.Charting
             base.SetOption(pOption, pOn);
             if (pOption == JamChartOption.AngledLabels)
             {
-                JamChartArea.AxisY.LabelStyle.Angle = 30;
+                JamChartArea.AxisY.LabelStyle.Angle = pOn ? 30 : 0;
             }
         }
         public override void Print(string pTitle, IStringEnumerator pList, bool pShowPrintDialog)
@@ -349,8 +350,8 @@ namespace Jam.UI.Charting
             // The Y range is only widened here. A full recalculation happens in SetYEqualization.
             if (!pVertical)
             {
-                JamChartArea.AxisY.Minimum = Math.Min(JamChartArea.AxisY.Minimum, ExpectedZoom(pInterceptionValue, -5));
-                JamChartArea.AxisY.Maximum = Math.Max(JamChartArea.AxisY.Maximum, ExpectedZoom(pInterceptionValue, 5));
+                JamChartArea.AxisY.Minimum = Math.Min(JamChartArea.AxisY.Minimum, ExpectedZoom(pInterceptionValue, pInterceptionValue < 0 ? 5 : -5));
+                JamChartArea.AxisY.Maximum = Math.Max(JamChartArea.AxisY.Maximum, ExpectedZoom(pInterceptionValue, pInterceptionValue < 0 ? -5 : 5));
             }
         }
         public override void EndEdit()

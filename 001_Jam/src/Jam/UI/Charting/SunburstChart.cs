@@ -74,8 +74,8 @@ namespace Jam.UI.Charting
                 JamChart.ChartAreas.RemoveAt(JamChart.ChartAreas.Count - 1);
             }
 
-            // One doughnut series per depth. Recurse indexes Series by level, so this count must
-            // cover every level below DetailLevel.
+            // One doughnut series per depth. Recurse indexes Series by level and draws no level
+            // beyond these ten.
             for (int index = 0; index < 10; index++)
             {
                 AddInternalSeries();
@@ -87,8 +87,10 @@ namespace Jam.UI.Charting
         // Recursion of ISunburstItem to place points in chart
         protected void Recurse(ISunburstItem pItem, int pLevel = 0)
         {
-            // Items at or beyond DetailLevel are not drawn, and neither are their children.
-            if (pLevel >= DetailLevel)
+            // Items at or beyond DetailLevel, or beyond the rings that UpdateChart created, are not
+            // drawn, and neither are their children.
+            int lastLevel = Math.Min(DetailLevel, JamChart.Series.Count);
+            if (pLevel >= lastLevel)
             {
                 return;
             }
@@ -113,7 +115,7 @@ namespace Jam.UI.Charting
             if (pItem.HasChildren == false)
             {
                 // leaves are padded with transparent points up to the detail level
-                if (pLevel + 1 < DetailLevel)
+                if (pLevel + 1 < lastLevel)
                 {
                     // The transparent copy keeps the leaf's value, so the leaf's angular span
                     // stays reserved on every outer ring and later siblings stay aligned with
@@ -130,10 +132,10 @@ namespace Jam.UI.Charting
                     nextSerie++;
 
                     // as long as we havent reached the maximum detail level
-                    while (nextSerie < DetailLevel)
+                    while (nextSerie < lastLevel)
                     {
-                        // The same point instance is added to each deeper series up to
-                        // DetailLevel.
+                        // The same point instance is added to each deeper series up to the last
+                        // level.
                         JamChart.Series[nextSerie].Points.Add(foo);
                         nextSerie++;
                     }
@@ -153,6 +155,7 @@ namespace Jam.UI.Charting
                 {
                     Recurse(enumerator.Current, (pLevel + 1));
                 }
+                enumerator.Dispose();
             }
         }
 
@@ -181,10 +184,16 @@ namespace Jam.UI.Charting
             Point position = PointToClient(Control.MousePosition);
             HitTestResult result = JamChart.HitTest(position.X, position.Y);
 
-            // Leaving all data points clears the label. The previous point keeps its red border.
+            // Leaving all data points clears the label and the previous point's red border.
             if (result.ChartElementType != ChartElementType.DataPoint)
             {
                 InformationLabel.Text = "";
+                if (_hoveredPoint != null)
+                {
+                    _hoveredPoint.BorderColor = Color.Empty;
+                    _hoveredPoint.BorderWidth = 1;
+                    _hoveredPoint = null;
+                }
                 return;
             }
 
@@ -205,7 +214,12 @@ namespace Jam.UI.Charting
                     return;
                 }
 
-                // set new color for current point
+                // reset the previous point, then set new color for current point
+                if (_hoveredPoint != null)
+                {
+                    _hoveredPoint.BorderColor = Color.Empty;
+                    _hoveredPoint.BorderWidth = 1;
+                }
                 dataPoint.BorderColor = Color.Red;
                 dataPoint.BorderWidth = 3;
 
